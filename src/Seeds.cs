@@ -1,0 +1,10 @@
+/// <summary>
+/// Naipes das cartas: os vermelhos antes dos pretos
+/// </summary>
+public enum Seeds
+{
+    Hearts,
+    Diamonds,
+    Spades,
+    Clubs
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Monte das cartas tiradas do deck
+/// </summary>
+public class Waste : MonoBehaviour
+{
+}
