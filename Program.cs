@@ -51,11 +51,11 @@ public static class Program
     }
 
     /// <summary>
-    /// Roda quadros até nada mais se mover (no máximo 900, para a pausa não travar)
+    /// Roda quadros até nada mais se mover (no máximo 600, para a pausa não travar)
     /// </summary>
     public static void Settle()
     {
-        for (int i = 0; i < 900 && (i < 2 || Engine.Busy); i++)
+        for (int i = 0; i < 600 && (i < 2 || Engine.Busy); i++)
         {
             Engine.Frame(frame);
             Input.cancel = Input.mouse = false;

@@ -137,7 +137,7 @@ public class Card : CardValue
         List<Card> tempCards = stack.GetComponentsInChildren<Card>().ToList();
         if (tempCards != null && tempCards.Count > 1)
         {
-            int index = tempCards.IndexOf(this) - 1;
+            int index = tempCards.IndexOf(this);
             if (index > 0)
             {
                 return tempCards.ElementAt(index - 1);

@@ -106,11 +106,11 @@ public class Deck : MonoBehaviour
         canPick = !canPick;
         GameManager.gm.Moves++;
 
-        for (int i = -1; i < PlayerPrefsManager.Draw3; i++)
+        for (int i = -1; i < PlayerPrefsManager.Draw3 && cards.Count > 0; i++)
         {
             Card card = cards[0];
             cards.Remove(card);
-            GameManager.savedActions.Push(new CardData(card));
+            GameManager.savedActions.Push(new CardData(card, -GameManager.gm.Moves));  // O linkId negativo marca as cartas de uma mesma compra
             card.transform.SetParent(pickedCards);
             Vector3 pos = pickedCards.position;
             card.StartCoroutine(card.TranslateCard(pos));

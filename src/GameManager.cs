@@ -128,7 +128,7 @@ public class GameManager : MonoBehaviour
         {
             if (cd.parent.GetComponent<Deck>())
             {
-                for (int i = 0; i < PlayerPrefsManager.Draw3; i++)
+                for (int i = 0; i < PlayerPrefsManager.Draw3 && savedActions.Count > 0 && savedActions.Peek().linkId == cd.linkId; i++)
                 {
                     savedActions.Pop().SetData();
                 }
