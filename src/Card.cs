@@ -37,6 +37,7 @@ public class Card : CardValue
 
     public static float speed;
     private Animator anim;
+    private int savedActionsCount;
 
     private void Start()
     {
@@ -158,6 +159,7 @@ public class Card : CardValue
         if (linkedCards.Count > 0)
         {
             draggingCard = true;
+            savedActionsCount = GameManager.savedActions.Count;
             GameManager.savedActions.Push(new CardData(this));  // Deve ficar antes pra posição da carta ser outra.
         }
 
@@ -193,7 +195,10 @@ public class Card : CardValue
 
         if (!coll)
         {
-            GameManager.savedActions.Pop();
+            while (GameManager.savedActions.Count > savedActionsCount)  // O CardData também guarda as cartas ligadas
+            {
+                GameManager.savedActions.Pop();
+            }
 
             foreach (Card c in linkedCards)
             {

@@ -85,6 +85,7 @@ public class JobTests : Game
         string[] board = Type("move 7C 4", "move 2D D");  // Uma sequência sobre a dama do mesmo naipe, um 2 sem o Ás
         Assert.Equal(new[] { "1: 7C 6H", "2: ## 2D AS" }, board.Skip(3).Take(2));
         Assert.Equal((35, 15), (Gm.Score, Gm.Moves));
+        Assert.Equal("5: ## ## ## QC", Type("click Undo")[7]);  // O último movimento, não a sequência recusada
     }
 
     [Fact]
