@@ -39,7 +39,7 @@ public static class Program
     {
         switch (line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
-            case ["draw"]: Draw(); break;
+            case ["draw"]: if (Panels().Length == 0) Draw(); break;  // Os painéis cobrem as cartas
             case ["move", string card, string pile]: if (!Move(card.ToUpper(), pile.ToUpper())) return false; break;
             case ["click", string name]: Press(Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.interactable && b.name.Equals(name, StringComparison.OrdinalIgnoreCase))); break;
             case ["esc"]: Input.cancel = true; break;
@@ -76,9 +76,9 @@ public static class Program
             board.AppendLine(s.name + ": " + string.Join(" ", s.GetComponentsInChildren<Card>().Select(Label)));
         }
         board.Append("Buttons: " + string.Join(" ", Object.FindObjectsOfType<Button>().Where(b => b.interactable && !b.GetComponent<Deck>()).Select(b => b.name)));
-        foreach (Transform panel in Object.FindObjectsOfType<Transform>().Where(t => t.name == "Pause" || t.name == "Win"))
+        foreach (string panel in Panels())
         {
-            board.Append("\n" + panel.name);
+            board.Append("\n" + panel);
         }
         FinalScore final = Object.FindObjectOfType<FinalScore>();
         if (final)
@@ -166,7 +166,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Arrasta a carta, com as abertas sobre ela, até a pilha: só a de cima do descarte e das fundações
+    /// Arrasta a carta, com as abertas sobre ela, até a pilha: só a de cima do descarte e das fundações,
+    /// e nenhuma sob um painel
     /// </summary>
     private static bool Move(string name, string pileName)
     {
@@ -174,7 +175,7 @@ public static class Program
         Transform pile = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == pileName && (t.GetComponent<Stack>() || t.GetComponent<Seed>()));
         if (!card || !pile) return false;
 
-        if (card.stack || card.transform.parent.GetComponentsInChildren<Card>().Last() == card)
+        if (Panels().Length == 0 && (card.stack || card.transform.parent.GetComponentsInChildren<Card>().Last() == card))
         {
             card.BeginDrag();
             Input.mousePosition = pile.position + new Vector3(0, GameManager.gm.openedCardShiftY, 0);
@@ -192,6 +193,8 @@ public static class Program
             button.onClick?.Invoke();
         }
     }
+
+    private static string[] Panels() => Object.FindObjectsOfType<Transform>().Select(t => t.name).Where(n => n == "Pause" || n == "Win").ToArray();
 
     private static string Label(Card card) => card.isOpened ? card.valueTxt.text + card.seed.ToString()[0] : "##";
 

@@ -159,6 +159,7 @@ public class JobTests : Game
         Assert.Equal(time + 2, Gm.timer.time, 3);
 
         Assert.Equal("Pause", Type("esc").Last());
+        Assert.Equal("Stock 24  Waste -", Type("draw")[1]);  // O painel cobre o deck
         time = Gm.timer.time;
         Engine.Frame(2);
         Assert.Equal(time, Gm.timer.time);
