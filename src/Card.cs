@@ -195,6 +195,7 @@ public class Card : CardValue
 
         if (!coll)
         {
+            draggingCard = false;
             while (GameManager.savedActions.Count > savedActionsCount)  // O CardData também guarda as cartas ligadas
             {
                 GameManager.savedActions.Pop();

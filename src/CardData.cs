@@ -49,11 +49,11 @@ public class CardData
     {
         List<Card> cards = card.GetLinkedCards();
         cards.Remove(card);
-        if (cards.Count == 0) return;
+        if (cards.Count == 0 || !card.draggingCard) return;  // Só a carta arrastada guarda as cartas ligadas
 
         if (card.draggingCard)
         {
-            linkId = card.value * ((int)card.seed + 1);
+            linkId = GameManager.gm.Moves + 1;  // Um linkId por jogada
         }
 
         cards.Reverse();

@@ -108,6 +108,14 @@ public class JobTests : Game
         string[] board = Type("click Undo");
         Assert.Equal(new[] { "2: ## JH", "5: ## ## ## ## 10C 9H" }, new[] { board[4], board[7] });
         Assert.Equal((5, 6), (Gm.Score, Gm.Moves));
+
+        Play(29, "draw", "draw", "move 6H 2", "move 7C 7", "move 7C 1");  // O 7C recusado, depois movido com o 8H
+        Assert.Equal("2: 9S 8H 7C 6H", Type("move 8H 2")[4]);
+        Assert.Equal(8, GameManager.savedActions.Count);  // Uma ação por carta
+        Assert.Equal("7: ## ## ## ## ## ## 8H 7C 6H", Type("click Undo")[9]);
+
+        Play(102, "move 5C 6", "move 4D 6", "move 5C 7", "move 5C 6");
+        Assert.Equal("7: ## ## ## ## ## ## 6D 5C 4D", Type("click Undo")[9]);  // Só a última jogada
     }
 
     [Fact]
