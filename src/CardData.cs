@@ -49,12 +49,10 @@ public class CardData
     {
         List<Card> cards = card.GetLinkedCards();
         cards.Remove(card);
-        if (cards.Count == 0 || !card.draggingCard) return;  // Só a carta arrastada guarda as cartas ligadas
+        if (cards.Count == 0) return;
+        if (!card.draggingCard) return;  // Só a carta arrastada guarda as cartas ligadas
 
-        if (card.draggingCard)
-        {
-            linkId = GameManager.gm.Moves + 1;  // Um linkId por jogada
-        }
+        linkId = GameManager.gm.Moves + 1;  // Um linkId por jogada
 
         cards.Reverse();
         foreach (Card c in cards)
