@@ -136,7 +136,7 @@ public class Deck : MonoBehaviour
         }
 
         ShuffleCards();
-        GameManager.gm.Score -= 100;
+        GameManager.gm.Score -= Points.recycleWaste;
         GameManager.savedActions.Clear();
     }
 
