@@ -21,9 +21,8 @@ public class Deck : MonoBehaviour
     private void Start()
     {
         // Gera todas as 52 cartas (basicamente um deck de poker)
-        int cont = System.Enum.GetNames(typeof(Seeds)).Length;
-        int count = 0;
-        for (int i = 0; i < cont; i++)
+        int seedsCount = System.Enum.GetNames(typeof(Seeds)).Length;
+        for (int i = 0; i < seedsCount; i++)
         {
             for (int j = 0; j < cardsPerSeed; j++)
             {
@@ -34,7 +33,6 @@ public class Deck : MonoBehaviour
                 card.name = string.Format("Card ({0} {1})", card.value, card.seed);
                 card.InitializeCard();
                 cards.Add(card);
-                count++;
             }
         }
         GameManager.gm.cardsInGame.AddRange(cards);
