@@ -53,9 +53,9 @@ public class GameManager : MonoBehaviour
         set
         {
             scoreTxt.text = value.ToString();
-            if (System.Convert.ToInt32(scoreTxt.text) < 0)
+            if (value < 0)
             {
-                scoreTxt.text = 0.ToString();
+                scoreTxt.text = "0";
             }
         }
     }
