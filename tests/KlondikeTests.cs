@@ -6,13 +6,13 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The jobs of ../shared/JOBS.md, each through the scene that the program builds and typed commands.
+/// The game played through the scene that the program builds, by typed commands.
 /// </summary>
-public class JobTests : Game
+public class KlondikeTests : Game
 {
     private readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public KlondikeTests()
     {
         Console.SetOut(output);
     }
