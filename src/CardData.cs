@@ -47,10 +47,11 @@ public class CardData
 
     private void CheckLinkedCards()
     {
+        if (!card.draggingCard) return;  // Só a carta arrastada guarda as cartas ligadas
+
         List<Card> cards = card.GetLinkedCards();
         cards.Remove(card);
         if (cards.Count == 0) return;
-        if (!card.draggingCard) return;  // Só a carta arrastada guarda as cartas ligadas
 
         linkId = GameManager.gm.Moves + 1;  // Um linkId por jogada
 
